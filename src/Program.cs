@@ -28,7 +28,7 @@ namespace UGed
             LocalApplication laConfigSettings = new LocalApplication();
             StringFunctions sf = new StringFunctions();
             string sAppPath = FolderMethods.GetAppPath();
-            string sLogFile = sAppPath + @"\date_est_test.log";
+            string sLogFile = sAppPath + Path.DirectorySeparatorChar + "date_est_test.log";
 
             // The log file is created before anything else so every later Logit and Trace call has
             // a place to go; an existing log is overwritten on each run.
@@ -39,7 +39,7 @@ namespace UGed
             ugprojData = new UGedProject();
             // A missing or unreadable projects.cfg is replaced by a default one and written back,
             // so this call yields settings rather than throwing.
-            laConfigSettings = ConfigReader.LoadSettings(sAppPath + @"\projects.cfg");
+            laConfigSettings = ConfigReader.LoadSettings(sAppPath + Path.DirectorySeparatorChar + "projects.cfg");
 
             Console.Write( "UncleGED Date Estimation Tool - Ver. ");
             Console.WriteLine(FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).FileVersion);
@@ -74,7 +74,7 @@ namespace UGed
                     // The argument is treated as a file name and joined to GedcomPath, so a full
                     // path given on the command line is stored in the project as the file name.
                     ugprojData.GedComFile = GedCom1;
-                    GedCom1 = ugprojData.GedcomPath + "\\" + ugprojData.GedComFile;
+                    GedCom1 = ugprojData.GedcomPath + Path.DirectorySeparatorChar + ugprojData.GedComFile;
 
                     Tools.Logit("Processing " + GedCom1);
 
