@@ -53,6 +53,8 @@ namespace UncleGED
 
             int families = 0;
             string xref = "";
+            // the tag whose date gives the record's year: BIRT for an INDI, MARR for a FAM
+            string datedTag = "";
             Dictionary<string, List<string>> record = null;
             string level1Tag = "";
             foreach (string line in lines)
@@ -72,6 +74,7 @@ namespace UncleGED
                         xref = parts[1];
                         record = new Dictionary<string, List<string>>();
                         m_records[xref] = record;
+                        datedTag = value == "INDI" ? "BIRT" : "MARR";
                         if (value == "INDI")
                         {
                             m_individuals.Add(xref);
@@ -98,7 +101,7 @@ namespace UncleGED
                         record[level1Tag].Add(value);
                     }
                 }
-                else if (record != null && parts[0] == "2" && parts[1] == "DATE" && (level1Tag == "BIRT" || level1Tag == "MARR"))
+                else if (record != null && parts[0] == "2" && parts[1] == "DATE" && level1Tag == datedTag)
                 {
                     // the year of a date is its last number
                     MatchCollection numbers = Regex.Matches(value, "[0-9]+");
