@@ -78,7 +78,7 @@ namespace UGed
 
                     Tools.Logit("Processing " + GedCom1);
 
-                    TimeSpan beginTime = DateTime.Now.TimeOfDay;
+                    DateTime beginTime = DateTime.Now;
 
                     GedReader gedrOne = new GedReader(ugprojData, laConfigSettings, GedCom1);
                     gedrOne.StatusMessage += new StatusMessageEventHandler(GedReader_StatusMessage);
@@ -97,11 +97,9 @@ namespace UGed
 
                     if (intReturn == 0)
                     {
-                        TimeSpan finalTime = DateTime.Now.TimeOfDay;
+                        DateTime finalTime = DateTime.Now;
 
-                        // Only the time of day is compared, so a run that passes midnight yields a
-                        // negative duration.
-                        double secDifference = finalTime.TotalSeconds - beginTime.TotalSeconds;
+                        double secDifference = (finalTime - beginTime).TotalSeconds;
 
                         Tools.Logit("Total time to process: " + secDifference.ToString() + " seconds");
                     }
@@ -157,14 +155,12 @@ namespace UGed
         public static UGedProject LoadXmlSettings(string sXmlConfig)
         {
             UGedProject ugReturnValue;
+            FileStream r = null;
 
             try
             {
                 XmlSerializer s = new XmlSerializer(typeof(UGedProject));
-                FileStream r = null;
 
-                // The stream stays open if Deserialize throws, which can keep the file locked for
-                // the rest of the run.
                 r = new FileStream(sXmlConfig, FileMode.Open);
 
                 ugReturnValue = (UGedProject)s.Deserialize(r);
@@ -176,6 +172,9 @@ namespace UGed
             }
             catch
             {
+                // close the stream left open when Deserialize throws
+                if (r != null) r.Close();
+
                 // nah... just create a 'default'
                 ugReturnValue = new UGedProject();
                 // The default is written to default.ugproj, not to the requested file, so the
