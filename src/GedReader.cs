@@ -74,13 +74,14 @@ namespace UncleGED
                         xref = parts[1];
                         record = new Dictionary<string, List<string>>();
                         m_records[xref] = record;
-                        datedTag = value == "INDI" ? "BIRT" : "MARR";
                         if (value == "INDI")
                         {
+                            datedTag = "BIRT";
                             m_individuals.Add(xref);
                         }
                         else
                         {
+                            datedTag = "MARR";
                             families++;
                         }
                         if (reportProgress)
