@@ -22,7 +22,7 @@ namespace UGed
         static int Main(string[] args)
         {
             string GedCom1 = "";
-            string ChangeFlags = "";
+            string sProjectFile = "";
             int intReturn = 0;
             UGedProject ugprojData = new UGedProject();
             LocalApplication laConfigSettings = new LocalApplication();
@@ -59,14 +59,14 @@ namespace UGed
             }
             try
             {
-                ChangeFlags = @"_dateest.ugproj";
+                sProjectFile = @"_dateest.ugproj";
 
                 Tools.Logit("Reading Configuration from...");
-                Tools.Logit(ChangeFlags);
+                Tools.Logit(sProjectFile);
 
                 // The project file is opened relative to the current working directory, not the
                 // application folder.
-                ugprojData = LoadXmlSettings(ChangeFlags);
+                ugprojData = LoadXmlSettings(sProjectFile);
                 // LoadXmlSettings substitutes a new project on failure, so this branch is reached
                 // even when the file could not be read.
                 if ((object)ugprojData != null)
@@ -127,7 +127,7 @@ namespace UGed
                 // The project, including the file name from the command line, is written back even
                 // after a failure; errors here are ignored so the exit code reflects processing
                 // only.
-                SaveXmlSettings(ChangeFlags, ugprojData);
+                SaveXmlSettings(sProjectFile, ugprojData);
             } catch { }
 
             // flush and close the diagnostic output stream.
