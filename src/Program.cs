@@ -69,7 +69,7 @@ namespace UGed
                 ugprojData = LoadXmlSettings(sProjectFile);
                 // LoadXmlSettings substitutes a new project on failure, so this branch is reached
                 // even when the file could not be read.
-                if ((object)ugprojData != null)
+                if (ugprojData != null)
                 {
                     // The argument is treated as a file name and joined to GedcomPath, so a full
                     // path given on the command line is stored in the project as the file name.
